@@ -1,0 +1,121 @@
+using System;
+using System.Net.Sockets;
+
+namespace nsNim2SQL
+{
+    public class TCPHelper
+    {
+        /// <summary>
+        /// Parses one '|'-separated line: a state field, two fields passed to AlarmEvent, then up
+        /// to 16 texts. Returns true only when the event was routed. An empty line returns false
+        /// without logging.
+        /// </summary>
+        static public bool ReceivedLine_GenericTCP(string sClientIP, string SingleLine, string PortDescription)
+        {
+            bool rBool = false;
+            if (SingleLine == "")
+                return rBool;
+            try
+            {
+                string[] Params = SingleLine.Split('|');
+                // Split always yields at least one element, so this branch is never taken; an
+                // empty line was already rejected above.
+                if (Params.GetLength(0) < 1)
+                {
+                    Nim2SQL.SysLog.SysLog(PortDescription + " - " + sClientIP + " message too short: '" + SingleLine + "'");
+                    return rBool;
+                }
+
+                // Nineteen slots are the state, two header fields and 16 texts. Fields past 19 are
+                // ignored and missing ones become "", so short lines still fill every text.
+                string[] Alarm = new string[19];
+                for (int i = 0; i < Params.GetLength(0); i++)
+                {
+                    if (i < Alarm.GetLength(0))
+                        Alarm[i] = Params[i];
+                }
+                for (int i = Params.GetLength(0); i < Alarm.GetLength(0); i++)
+                {
+                    Alarm[i] = "";
+                }
+                int iSKIP;
+                switch (Alarm[0].Trim().ToUpper())
+                {
+                    case "ACTIVE":
+                    case "AKTIVT":
+                    case "LARM":
+                        iSKIP = AlarmStates.Active;
+                        break;
+                    case "INACTIVE":
+                    case "INAKTIVT":
+                    case "ÅTERGÅTT":
+                        iSKIP = AlarmStates.InActive;
+                        break;
+                    case "ACKED":
+                    case "ACKNOWLEDGED":
+                    case "KVITTERAT":
+                        iSKIP = AlarmStates.Acked;
+                        break;
+                    default:
+                        // Unrecognised words fall back to a numeric state. A non-number throws and
+                        // is logged as invalid by the catch below.
+                        iSKIP = Int32.Parse(Alarm[0]);
+                        break;
+                }
+                // Numeric states outside 0..2 are logged as bad and not routed.
+                switch (iSKIP)
+                {
+                    case AlarmStates.InActive:
+                    case AlarmStates.Active:
+                    case AlarmStates.Acked:
+                        AlarmEvent AlarmEvent = new AlarmEvent(false,
+                                                            iSKIP,
+                                                            sClientIP,
+                                                            Alarm[1],
+                                                            Alarm[2]);
+                        for (int i = 0; i < 16; i++)
+                            AlarmEvent.sTexts[i] = Alarm[i + 3];
+
+                        AlarmEvent.RouteEvent();
+                        rBool = true;
+                        break;
+                    default:
+                        Nim2SQL.SysLog.SysLog(PortDescription + " - " + sClientIP + " status is bad '" + SingleLine + "'");
+                        break;
+                }
+            }
+            catch (Exception e)
+            {
+                Nim2SQL.SysLog.SysLog(PortDescription + " - " + sClientIP + " message seems to be invalid '" + SingleLine + "', felmeddelande: " + e.Message);
+            }
+            return rBool;
+        }
+        /// <summary>
+        /// Both references are nulled through ref so the caller's fields read as closed. Close
+        /// exceptions are swallowed; if Close throws, that reference stays non-null.
+        /// </summary>
+        static public void CloseAndDeleteStreamAndSocket(ref NetworkStream networkStream, ref TcpClient tcpClient)
+        {
+            if (networkStream != null)
+            {
+                try
+                {
+                    networkStream.Close();
+                    networkStream = null;
+                }
+                catch
+                { }
+            }
+            if (tcpClient != null)
+            {
+                try
+                {
+                    tcpClient.Close();
+                    tcpClient = null;
+                }
+                catch
+                { }
+            }
+        }
+    }
+}
