@@ -7,10 +7,6 @@ namespace nsNim2SQL
         public const int Active = 1;
         public const int Acked = 2;
 
-        /// <summary>
-        /// Index order here is Active, InActive, Acked, which is not the order of the numeric
-        /// values above.
-        /// </summary>
-        public static string[] Texts = {"AKTIVT", "ÅTERGÅTT", "KVITTERAT" };
+        public static string[] Texts = {"ÅTERGÅTT", "AKTIVT", "KVITTERAT" };
     }
 }

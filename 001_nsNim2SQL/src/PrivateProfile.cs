@@ -64,6 +64,10 @@ namespace nsNim2SQL
             string sDefaultSpoolFilePath = ApplicationPath() + "\\Spool";
             return sDefaultSpoolFilePath;
         }
+        public static string IniFileFullname()
+        {
+            return IniFileFullname(INIFILE_DEFAULT);
+        }
         public static string IniFileFullname(int iIniFile)
         {
             string sIniFileFullname;
@@ -194,6 +198,37 @@ namespace nsNim2SQL
                         iReturnMatchLen = s.Length;
             }
             return iReturnMatchLen;
+        }
+        /// <summary>
+        /// True when InScanString matches the pattern as a whole: '*' matches any run of
+        /// characters and '?' any one character.
+        /// </summary>
+        public static bool MatchString(string InScanString, string InPattern)
+        {
+            int iScan = 0, iPattern = 0, iStar = -1, iStarScan = 0;
+            while (iScan < InScanString.Length)
+            {
+                if (iPattern < InPattern.Length && (InPattern[iPattern] == '?' || InPattern[iPattern] == InScanString[iScan]))
+                {
+                    iScan++;
+                    iPattern++;
+                }
+                else if (iPattern < InPattern.Length && InPattern[iPattern] == '*')
+                {
+                    iStar = iPattern++;
+                    iStarScan = iScan;
+                }
+                else if (iStar >= 0)
+                {
+                    iPattern = iStar + 1;
+                    iScan = ++iStarScan;
+                }
+                else
+                    return false;
+            }
+            while (iPattern < InPattern.Length && InPattern[iPattern] == '*')
+                iPattern++;
+            return iPattern == InPattern.Length;
         }
     };
 }

@@ -13,8 +13,8 @@ namespace Nim2SQLSetup
     {
         /// <summary>
         /// Shows a modal one-line prompt and returns the edited text on OK. Any other result,
-        /// including closing the window, returns an empty string. A null value starts the box
-        /// empty.
+        /// including closing the window, returns the value passed in, unchanged. A null value
+        /// starts the box empty.
         /// </summary>
         public static string InputBox(string title, string promptText, string value ) {
             Form form = new Form();
@@ -56,7 +56,7 @@ namespace Nim2SQLSetup
             form.AcceptButton = buttonOk;
             form.CancelButton = buttonCancel;
 
-            return (form.ShowDialog() == DialogResult.OK? textBox.Text : "");
+            return (form.ShowDialog() == DialogResult.OK? textBox.Text : value);
         }
     }
 }

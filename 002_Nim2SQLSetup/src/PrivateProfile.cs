@@ -42,6 +42,16 @@ namespace Nim2SQLSetup
 			return ApplicationPath() + @"\LogFiles";
 		}
 
+		public enum IniFileIndex { Setup, Nim2SQL, Filter }
+
+		/// <summary>
+		/// Setup and Nim2SQL are both Nim2SQL.ini, the file that Nim2SQL reads its settings from.
+		/// </summary>
+		public static string IniFileFullname(IniFileIndex iniFileIndex)
+		{
+			return IniFileFullname(iniFileIndex == IniFileIndex.Filter ? INIFILE_FILTER : INIFILE_DEFAULT);
+		}
+
 		public static string IniFileFullname(int iIniFile)
 		{
 			switch (iIniFile)
@@ -127,6 +137,42 @@ namespace Nim2SQLSetup
 				}
 			}
 			return Result;
+		}
+
+		/// <summary>
+		/// True when InScanString matches the pattern as a whole: '*' matches any run of
+		/// characters and '?' any one character.
+		/// </summary>
+		public static bool MatchString(string InScanString, string InPattern)
+		{
+			int iScan = 0, iPattern = 0, iStar = -1, iStarScan = 0;
+			while (iScan < InScanString.Length)
+			{
+				if (iPattern < InPattern.Length && (InPattern[iPattern] == '?' || InPattern[iPattern] == InScanString[iScan]))
+				{
+					iScan++;
+					iPattern++;
+				}
+				else if (iPattern < InPattern.Length && InPattern[iPattern] == '*')
+				{
+					iStar = iPattern++;
+					iStarScan = iScan;
+				}
+				else if (iStar >= 0)
+				{
+					iPattern = iStar + 1;
+					iScan = ++iStarScan;
+				}
+				else
+				{
+					return false;
+				}
+			}
+			while (iPattern < InPattern.Length && InPattern[iPattern] == '*')
+			{
+				iPattern++;
+			}
+			return iPattern == InPattern.Length;
 		}
 
 		/// <summary>
