@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -79,8 +80,9 @@ namespace Nim2SQL.Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), "nim2sql-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            foreach (string file in new[] { "Nim2SQL.exe", "Nim2SQL.exe.config", "MySql.Data.dll", "libwinapi.so" })
-                File.Copy(Path.Combine(AppDir, file), Path.Combine(dir, file));
+            foreach (string file in Directory.GetFiles(AppDir))
+                if (Regex.IsMatch(file, @"(Nim2SQL\.exe(\.config)?|\.dll|\.so)$") && !file.Contains("Tests"))
+                    File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
             return dir;
         }
 
