@@ -12,12 +12,15 @@
 #define _GNU_SOURCE
 #include <ctype.h>
 #include <dlfcn.h>
+#include <fcntl.h>
 #include <limits.h>
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
 #include <strings.h>
+#include <sys/file.h>
+#include <unistd.h>
 
 typedef uint16_t wchar16;
 
@@ -133,17 +136,49 @@ static void ini_read(const char *path, ini_file *f)
     fclose(fp);
 }
 
+/* Writes a temporary file beside path and renames it over path, so that a reader never sees a
+   half-written file. */
 static int ini_write(const char *path, ini_file *f)
 {
-    FILE *fp = fopen(path, "w");
+    char temp[PATH_MAX];
+    FILE *fp;
     int i;
-    if (fp == NULL)
+    snprintf(temp, sizeof(temp), "%s.~%d", path, (int)getpid());
+    if ((fp = fopen(temp, "w")) == NULL)
         return 0;
     for (i = 0; i < f->count; i++)
         if (f->lines[i] != NULL)
             fprintf(fp, "%s\r\n", f->lines[i]);
-    fclose(fp);
+    if (fclose(fp) != 0 || rename(temp, path) != 0) {
+        unlink(temp);
+        return 0;
+    }
     return 1;
+}
+
+/* Writers of one folder take turns (threads and processes alike): a lock on the folder. */
+static int lock_folder(const char *path)
+{
+    char dir[PATH_MAX], *slash;
+    int fd;
+    snprintf(dir, sizeof(dir), "%s", path);
+    slash = strrchr(dir, '/');
+    if (slash == dir)
+        slash[1] = 0;
+    else if (slash)
+        *slash = 0;
+    else
+        strcpy(dir, ".");
+    fd = open(dir, O_RDONLY);
+    if (fd >= 0)
+        flock(fd, LOCK_EX);
+    return fd;
+}
+
+static void unlock_folder(int fd)
+{
+    if (fd >= 0)
+        close(fd);
 }
 
 static void ini_free(ini_file *f)
@@ -277,12 +312,13 @@ int WritePrivateProfileStringW(const wchar16 *app, const wchar16 *key, const wch
 {
     char *path = unix_path(file), *section = to_utf8(app), *k = to_utf8(key), *v = to_utf8(value);
     ini_file f;
-    int sec, line, end, i, ok;
+    int sec, line, end, i, ok, lock;
 
     if (section == NULL) {
         free(path); free(k); free(v);
         return 0;
     }
+    lock = lock_folder(path);
     ini_read(path, &f);
     sec = find_section(&f, section);
     if (k == NULL) {                           /* NULL key: delete the whole section */
@@ -320,6 +356,7 @@ int WritePrivateProfileStringW(const wchar16 *app, const wchar16 *key, const wch
         }
     }
     ok = ini_write(path, &f);
+    unlock_folder(lock);
     ini_free(&f);
     free(path); free(section); free(k); free(v);
     return ok;
