@@ -365,8 +365,9 @@ namespace Nim2SQLSetup
             // A missing address gives "", and missing intervals give 0.
             Nim2SQLConnection = new TcpSocketClient(this,
                                                     PrivateProfile.GetIniFileString(DefaultIniFile, "General", "Nim2SQLAddress", ""),
-                                                    PrivateProfile.GetIniFileInt(DefaultIniFile, "General", "ReconnectInterval", 0),
-                                                    PrivateProfile.GetIniFileInt(DefaultIniFile, "General", "KeepAliveInterval", 0));
+                                                    PrivateProfile.GetIniFileInt(DefaultIniFile, "General", "KeepAliveInterval", 0),
+                                                    PrivateProfile.GetIniFileInt(DefaultIniFile, "General", "ReconnectInterval", 0));
+            timer_System.Start();
         }
 
         // INTERNAL ITEMS
