@@ -96,8 +96,8 @@ namespace Nim2SQL.Tests
 
                 // the row exists now: CommandString1 (UPDATE) changes it, CommandString2 is not run
                 Route("KVITTERAT", tag, "acked");
-                Assert.True(TestSupport.WaitFor(() => Row().StartsWith("2|KVITTERAT|")), Row());
-                Assert.Matches("stored using (med )?CommandString1 \\(1 rows\\) to 'Destination_DB1', id 42", TestSupport.SysLogText(dir));
+                Assert.True(TestSupport.WaitFor(() => Regex.IsMatch(TestSupport.SysLogText(dir), "stored using (med )?CommandString1 \\(1 rows\\) to 'Destination_DB1', id 42")));
+                Assert.StartsWith("2|KVITTERAT|", Row());
             }
             finally
             {
