@@ -56,7 +56,7 @@ namespace Nim2SQL.Tests
 
         /// <summary>
         /// Runs the handler and answers the dialogs that it shows, one answer each: the text goes into the
-        /// dialog's text box, and it closes with OK (Yes where it asks).
+        /// dialog's text box, and it closes with OK (Yes where it asks); a null answer cancels the input box.
         /// </summary>
         public void Run(string handler, object sender, params string[] answers)
         {
@@ -69,9 +69,15 @@ namespace Nim2SQL.Tests
                 Do(() =>
                 {
                     TextBox box = dialog.Controls.OfType<TextBox>().FirstOrDefault();
+                    Button[] buttons = dialog.Controls.OfType<Button>().ToArray();
+                    if (answer == null)
+                    {
+                        box.Text = "typed, then cancelled";
+                        buttons.First(b => b.Text == "Cancel").PerformClick();
+                        return;
+                    }
                     if (box != null)
                         box.Text = answer;
-                    Button[] buttons = dialog.Controls.OfType<Button>().ToArray();
                     (buttons.FirstOrDefault(b => b.Text.Contains("Yes")) ?? buttons.First(b => b.Text == "OK")).PerformClick();
                 });
                 answered = dialog;
@@ -319,6 +325,7 @@ namespace Nim2SQL.Tests
                 ListView tags = window.Get<ListView>("listView_TagFilter"), ips = window.Get<ListView>("listView_IPFilter");
                 window.Run("button_TagFilter_Add_Click", null, "Valves");
                 window.DoubleClickCell(tags, 0, 1, "VALVE*");
+                window.DoubleClickCell(tags, 0, 1, (string)null);                          // Cancel keeps the pattern
                 window.DoubleClickCell(tags, 0, 3);                                        // DB2: - to Yes
                 string filterIni = PrivateProfile.IniFileFullname(PrivateProfile.INIFILE_FILTER);
                 Assert.Equal("1|VALVE*|-|Yes|-|-", PrivateProfile.GetIniFileString(filterIni, "TagFilter", "Valves", ""));
