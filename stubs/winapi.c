@@ -246,51 +246,58 @@ static int find_key(ini_file *f, int sec, const char *key, int *end)
     return found;
 }
 
+/* Appends name and its NUL to a list in ret, leaving room for the list's final NUL. */
+static void put_name(wchar16 *ret, int size, int *pos, const char *name)
+{
+    put_utf16(ret, size - 1, pos, name);
+    ret[(*pos)++] = 0;
+}
+
 int GetPrivateProfileStringW(const wchar16 *app, const wchar16 *key, const wchar16 *def,
                              wchar16 *ret, int size, const wchar16 *file)
 {
-    char *path = unix_path(file), *section = to_utf8(app), *k = to_utf8(key), name[1024];
+    char *path, *section, *k, name[1024], tmp[4096];
     const char *value;
     ini_file f;
-    int pos = 0, i, sec, end, line;
-    char tmp[4096];
+    int pos = 0, i, sec, end, line, list = 1;
 
     if (ret == NULL || size <= 0)
         return 0;
+    path = unix_path(file);
+    section = to_utf8(app);
+    k = to_utf8(key);
     ini_read(path, &f);
-    if (section == NULL) {
+    if (section == NULL) {                     /* the section names */
         for (i = 0; i < f.count; i++)
-            if (section_of(f.lines[i], name, sizeof(name)) && name[0]) {
-                put_utf16(ret, size - 1, &pos, name);
-                ret[pos++] = 0;
+            if (section_of(f.lines[i], name, sizeof(name)) && name[0])
+                put_name(ret, size, &pos, name);
+    } else {
+        sec = find_section(&f, section);
+        if (k == NULL) {                       /* the section's keys */
+            if (sec >= 0) {
+                find_key(&f, sec, NULL, &end);
+                for (i = sec + 1; i < end; i++)
+                    if (key_of(f.lines[i], name, sizeof(name), &value) && name[0])
+                        put_name(ret, size, &pos, name);
             }
-    } else if ((sec = find_section(&f, section)) >= 0 && k == NULL) {
-        find_key(&f, sec, NULL, &end);
-        for (i = sec + 1; i < end; i++)
-            if (key_of(f.lines[i], name, sizeof(name), &value) && name[0]) {
-                put_utf16(ret, size - 1, &pos, name);
-                ret[pos++] = 0;
+        } else {                               /* one value, or the default */
+            list = 0;
+            if (sec >= 0 && (line = find_key(&f, sec, k, NULL)) >= 0) {
+                key_of(f.lines[line], name, sizeof(name), &value);
+                snprintf(tmp, sizeof(tmp), "%s", value);
+                put_utf16(ret, size, &pos, trim(tmp));
+            } else if (def != NULL) {
+                char *d = to_utf8(def);
+                put_utf16(ret, size, &pos, d);
+                free(d);
             }
-    } else if (k != NULL) {
-        if (sec >= 0 && (line = find_key(&f, sec, k, NULL)) >= 0) {
-            key_of(f.lines[line], name, sizeof(name), &value);
-            snprintf(tmp, sizeof(tmp), "%s", value);
-            put_utf16(ret, size, &pos, trim(tmp));
-        } else if (def != NULL) {
-            char *d = to_utf8(def);
-            put_utf16(ret, size, &pos, d);
-            free(d);
         }
-        ret[pos] = 0;
-        ini_free(&f);
-        free(path); free(section); free(k);
-        return pos;
     }
-    /* a list: every name ends with NUL and one more NUL ends it (an empty list is one NUL) */
+    /* the value's NUL, or the list's final NUL (an empty list is one NUL) */
     ret[pos] = 0;
     ini_free(&f);
     free(path); free(section); free(k);
-    return pos > 0 ? pos - 1 : 0;
+    return list && pos > 0 ? pos - 1 : pos;
 }
 
 int GetPrivateProfileIntW(const wchar16 *app, const wchar16 *key, int def, const wchar16 *file)
