@@ -58,11 +58,19 @@ namespace Nim2SQL.Tests
             Assert.True(TCPHelper.ReceivedLine_GenericTCP("127.0.0.1", state + "|2026-01-02|03:04:05|" + tag + "|Area|Category|Name|" + description, "Source1"));
         }
 
-        static DestinationThread StartDB1()
+        /// <summary>Runs body while DB1's DestinationThread drains Spool\DB1, as Nim2SQL.Run starts it.</summary>
+        static void WhileDB1Runs(Action body)
         {
             var destination = new DestinationThread(AlarmEvent.DestinationDB1);
             new Thread(destination.RunThread).Start();
-            return destination;
+            try
+            {
+                body();
+            }
+            finally
+            {
+                destination.Shutdown();
+            }
         }
 
         bool SpoolIsEmpty()
@@ -87,8 +95,7 @@ namespace Nim2SQL.Tests
             UseDestination(ShippedDestination(db));
             TestSupport.ClearRunFiles(dir);
             Route("ACTIVE", tag, "It's a \\ test");
-            DestinationThread destination = StartDB1();
-            try
+            WhileDB1Runs(() =>
             {
                 Assert.True(SpoolIsEmpty(), TestSupport.SysLogText(dir));
                 Assert.Equal("1|AKTIVT|2026-01-02 03:04:05|127.0.0.1|All|Area|It's a \\ test", Row());
@@ -98,11 +105,7 @@ namespace Nim2SQL.Tests
                 Route("KVITTERAT", tag, "acked");
                 Assert.True(TestSupport.WaitFor(() => Regex.IsMatch(TestSupport.SysLogText(dir), "stored using (med )?CommandString1 \\(1 rows\\) to 'Destination_DB1', id 42")));
                 Assert.StartsWith("2|KVITTERAT|", Row());
-            }
-            finally
-            {
-                destination.Shutdown();
-            }
+            });
         }
 
         [Fact]
@@ -129,8 +132,7 @@ namespace Nim2SQL.Tests
             UseDestination("[Destination_DB1]\r\nDestinationType=NONE\r\n");
             TestSupport.ClearRunFiles(dir);
             Route("ACTIVE", tag, "none");
-            DestinationThread destination = StartDB1();
-            try
+            WhileDB1Runs(() =>
             {
                 Assert.True(SpoolIsEmpty());
                 Assert.Contains("Event id 41 (" + tag + "/none) was not added, destination Destination_DB1 is set to 'None'", TestSupport.SysLogText(dir));
@@ -145,11 +147,7 @@ namespace Nim2SQL.Tests
                 Assert.True(TestSupport.WaitFor(() => TestSupport.SysLogText(dir).Contains("illegal format combination of database/tables 'MYSQL'")));
                 Assert.Equal(2, TestSupport.SpoolFiles(dir, "DB1").Length);
                 Assert.Null(Row());
-            }
-            finally
-            {
-                destination.Shutdown();
-            }
+            });
         }
 
         [Fact]
@@ -159,8 +157,7 @@ namespace Nim2SQL.Tests
             TestSupport.ClearRunFiles(dir);
             Route("ACTIVE", tag + "A", "first");
             Route("ACTIVE", tag + "B", "second");
-            DestinationThread destination = StartDB1();
-            try
+            WhileDB1Runs(() =>
             {
                 Assert.True(TestSupport.WaitFor(() => TestSupport.SysLogText(dir).Contains("the destination is not answering")));
                 Route("ACTIVE", tag + "C", "third");
@@ -173,11 +170,7 @@ namespace Nim2SQL.Tests
                 Assert.True(SpoolIsEmpty(), TestSupport.SysLogText(dir));
                 var stored = Regex.Matches(TestSupport.SysLogText(dir), @"Event was stored .* id (\d+) ").Cast<Match>().Select(m => m.Groups[1].Value);
                 Assert.Equal(new[] { "41", "42", "43", "44" }, stored);
-            }
-            finally
-            {
-                destination.Shutdown();
-            }
+            });
         }
 
         [Fact]
@@ -187,19 +180,14 @@ namespace Nim2SQL.Tests
             TestSupport.ClearRunFiles(dir);
             Route("ACTIVE", tag + new string('X', 100), "too long a tag");   // the tag column holds 100 characters
             Route("ACTIVE", tag, "fine");
-            DestinationThread destination = StartDB1();
-            try
+            WhileDB1Runs(() =>
             {
                 Assert.True(SpoolIsEmpty(), TestSupport.SysLogText(dir));
                 string log = TestSupport.SysLogText(dir);
                 Assert.Contains("'Destination_DB1' could not update database, error: Data too long for column 'tag'", log);
                 Assert.Contains("Could not update event id 41 (" + tag + new string('X', 100) + "/too long a tag), however the destination seems ok so this event is thrown", log);
                 Assert.StartsWith("1|AKTIVT|", Row());
-            }
-            finally
-            {
-                destination.Shutdown();
-            }
+            });
         }
     }
 }
