@@ -172,6 +172,7 @@ namespace Nim2SQL.Tests
             nsNim2SQL.Nim2SQL.SysLog.DebugSourceOrDestinations.Add("Source1");
             nsNim2SQL.Nim2SQL.SysLog.SysLog("stored line");
             TCPHelper.ReceivedLine_GenericTCP("10.1.2.3", "ACTIVE|2026-01-02|03:04:05|PUMP1", "Source1");
+            Assert.Throws<SocketException>(() => new TcpClient("127.0.0.2", Port));     // only the address of Nim2SQLAddress is listened on
             using (var client = new TcpClient("127.0.0.1", Port))
             {
                 client.ReceiveTimeout = 10000;
@@ -187,10 +188,13 @@ namespace Nim2SQL.Tests
                 Assert.Contains("SYSLOG_ADD+stored", refill);
                 Assert.Equal(new[] { "SYSLOG_REFILLED", "ALARMLOG_CLEAR", "ALARMLOG_ADD", "ALARMLOG_REFILLED" }, refill.Skip(refill.Length - 4));
 
+                byte[] badState = Encoding.ASCII.GetBytes("TESTALARM\t3\t0\tPump test\t2026-01-02\t03:04:05\t10.1.2.3\tPUMP9\r\n");
+                client.GetStream().Write(badState, 0, badState.Length);       // no state 3: refused, the link stays
                 byte[] testAlarm = Encoding.ASCII.GetBytes("TESTALARM\t1\t0\tPump test\t2026-01-02\t03:04:05\t10.1.2.3\tPUMP9\tArea\r\n");
                 client.GetStream().Write(testAlarm, 0, testAlarm.Length);
                 Assert.StartsWith("ALARMLOG_ADD\t1\t2026-01-02\t03:04:05\t10.1.2.3\tUnits\tDB1\t-\t42\tPUMP9\tArea\t", readUntil("ALARMLOG_ADD").Last());
                 Assert.Equal(2, TestSupport.SpoolFiles(dir, "DB1").Length);
+                Assert.Contains(" status is bad 'TESTALARM\t3\t", TestSupport.SysLogText(dir));
 
                 testAlarm = Encoding.ASCII.GetBytes("TESTALARM\t2\t1\tPump test\t2026-01-02\t03:04:05\t10.1.2.3\tPUMP9\r\n");
                 client.GetStream().Write(testAlarm, 0, testAlarm.Length);

@@ -47,8 +47,14 @@ namespace nsNim2SQL
 
             try
             {
-                // Create listenerobject
-                listener = new TcpListener(IPAddress.Any, ListenPort);
+                // Create listenerobject; the setup connection listens only on the address that the
+                // setup program connects to (General/Nim2SQLAddress)
+                IPAddress ListenAddress = IPAddress.Any;
+                if (ConnectionType == ConnectionType_Nim2SQLClient)
+                {
+                    ListenAddress = Array.FindLast(Dns.GetHostAddresses(PrivateProfile.Item(PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(), "General", "Nim2SQLAddress", ""), 0, ':')), a => a.AddressFamily == AddressFamily.InterNetwork) ?? IPAddress.Loopback;
+                }
+                listener = new TcpListener(ListenAddress, ListenPort);
                 listener.Start();
 
                 // Create an object/thread
@@ -374,6 +380,12 @@ namespace nsNim2SQL
                         for (int i = 0; i < 16 && i + 7 < saParameters.GetLength(0); i++)
                         {
                             OneEvent.sTexts[i] = saParameters[i + 7];
+                        }
+                        // As for alarm lines, a state without a text in AlarmStates.Texts is not routed
+                        if (OneEvent.AlarmState < 0 || OneEvent.AlarmState >= AlarmStates.Texts.Length)
+                        {
+                            Nim2SQL.SysLog.SysLog(SocketServer.Description + " - " + sClientIP + " status is bad '" + sInData + "'");
+                            break;
                         }
                         OneEvent.RouteEvent();
                     }
