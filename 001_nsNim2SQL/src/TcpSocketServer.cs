@@ -192,6 +192,7 @@ namespace nsNim2SQL
 
         public void RunThread()
         {
+            bool bNextAcceptStarted = false;
             try
             {
                 // Accept data and feed it to the event queue. 
@@ -207,6 +208,7 @@ namespace nsNim2SQL
                     TcpSocketServerThread TcpServerSocket_argument = new TcpSocketServerThread(SocketServer);
                     (new Thread(new ThreadStart(TcpServerSocket_argument.RunThread))).Start();
                     SocketServer.ServerSockets.Add(TcpServerSocket_argument);
+                    bNextAcceptStarted = true;
                 }
 
 
@@ -342,6 +344,16 @@ namespace nsNim2SQL
                 if (networkStream != null)
                 {
                     Nim2SQL.SysLog.SysLog(SocketServer.Description + " - error occured (" + sClientIP + "), closed socket: " + e.Message);
+                }
+                // An accept that failed still hands on to a new accept thread while the server runs
+                lock (SocketServer)
+                {
+                    if (!bNextAcceptStarted && SocketServer.ThreadsShouldRun)
+                    {
+                        TcpSocketServerThread TcpServerSocket_argument = new TcpSocketServerThread(SocketServer);
+                        (new Thread(new ThreadStart(TcpServerSocket_argument.RunThread))).Start();
+                        SocketServer.ServerSockets.Add(TcpServerSocket_argument);
+                    }
                 }
             }
 
