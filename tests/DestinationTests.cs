@@ -90,10 +90,22 @@ namespace Nim2SQL.Tests
             }
         }
 
+        /// <summary>The connections that MariaDB has open for the user nim2sql.</summary>
+        static long Connections()
+        {
+            using (var connection = new MySqlConnection(MariaDb))
+            using (var command = new MySqlCommand("SELECT COUNT(*) FROM information_schema.PROCESSLIST WHERE USER = 'nim2sql'", connection))
+            {
+                connection.Open();
+                return (long)command.ExecuteScalar();
+            }
+        }
+
         void StoresEventWithQuoteAndBackslash(string db)
         {
             UseDestination(ShippedDestination(db));
             TestSupport.ClearRunFiles(dir);
+            long connections = Connections();
             Route("ACTIVE", tag, "It's a \\ test");
             WhileDB1Runs(() =>
             {
@@ -105,6 +117,7 @@ namespace Nim2SQL.Tests
                 Route("KVITTERAT", tag, "acked");
                 Assert.True(TestSupport.WaitFor(() => Regex.IsMatch(TestSupport.SysLogText(dir), "stored using (med )?CommandString1 \\(1 rows\\) to 'Destination_DB1', id 42")));
                 Assert.StartsWith("2|KVITTERAT|", Row());
+                Assert.True(TestSupport.WaitFor(() => Connections() <= connections + 1, 1000), "connections left open");   // one pooled at most
             });
         }
 
@@ -136,6 +149,13 @@ namespace Nim2SQL.Tests
             {
                 Assert.True(SpoolIsEmpty());
                 Assert.Contains("Event id 41 (" + tag + "/none) was not added, destination Destination_DB1 is set to 'None'", TestSupport.SysLogText(dir));
+
+                Directory.Delete(Path.Combine(dir, "Spool", "DB1"), true);
+                Route("ACTIVE", tag, "no spool folder");                     // wakes the thread, which finds no folder
+                Assert.True(TestSupport.WaitFor(() => TestSupport.SysLogText(dir).Contains("'Destination_DB1' could not handle the spool files, error: ")));
+                Directory.CreateDirectory(Path.Combine(dir, "Spool", "DB1"));
+                Route("ACTIVE", tag, "folder back");
+                Assert.True(TestSupport.WaitFor(() => TestSupport.SysLogText(dir).Contains("Event id 43 (" + tag + "/folder back) was not added")));
 
                 UseDestination("[Destination_DB1]\r\nDestinationType=ORACLE\r\n");
                 Route("ACTIVE", tag, "unknown");

@@ -55,60 +55,69 @@ namespace nsNim2SQL
                 }
                 LastEventCounter = Nim2SQL.EventCounter;
 
-                // Sorting by file name sets the send order; files keep arriving in that order only
-                // if their names sort by age.
-                string[] edit_files = Directory.GetFiles(SpoolPath, "*.spl");
-                Array.Sort(edit_files);
-
-                if (edit_files.GetLength(0) > 0)
+                // An error here (no spool folder, a file that cannot be deleted) is logged and the
+                // files are tried again on the next pass
+                try
                 {
-                    // Set when the destination is down; ends this pass so the remaining files stay
-                    // queued in order and are retried on the next wake-up.
-                    bool OpenForTransfer = false;
-                    // Edit alarms
-                    foreach (string item_file in edit_files)
+                    // Sorting by file name sets the send order; files keep arriving in that order only
+                    // if their names sort by age.
+                    string[] edit_files = Directory.GetFiles(SpoolPath, "*.spl");
+                    Array.Sort(edit_files);
+
+                    if (edit_files.GetLength(0) > 0)
                     {
-                        Alarm = new AlarmEvent();
-                        // A file that cannot be restored is neither sent nor deleted, so it is
-                        // tried again on every pass.
-                        if (Alarm.RestoreFromDisk(item_file))
+                        // Set when the destination is down; ends this pass so the remaining files stay
+                        // queued in order and are retried on the next wake-up.
+                        bool OpenForTransfer = false;
+                        // Edit alarms
+                        foreach (string item_file in edit_files)
                         {
-                            int iSendResult = SendToDestination(Alarm);
-                            switch (iSendResult)
+                            Alarm = new AlarmEvent();
+                            // A file that cannot be restored is neither sent nor deleted, so it is
+                            // tried again on every pass.
+                            if (Alarm.RestoreFromDisk(item_file))
                             {
-                                case Send_DestinationHasFailed:
-                                    // Logs only the first failure of an outage so a down
-                                    // destination does not flood the log every 10 seconds.
-                                    if (!WeAreInError)
-                                    {
-                                        Nim2SQL.SysLog.SysLog("Could not update event id " + Alarm.EventNumber.ToString() + " (" + Alarm.sTexts[0] + "/" + Alarm.sTexts[4] + "), the destination is not answering, all events (including this) will be queued");
-                                        WeAreInError = true;
-                                    }
-                                    OpenForTransfer = true;
-                                    break;
+                                int iSendResult = SendToDestination(Alarm);
+                                switch (iSendResult)
+                                {
+                                    case Send_DestinationHasFailed:
+                                        // Logs only the first failure of an outage so a down
+                                        // destination does not flood the log every 10 seconds.
+                                        if (!WeAreInError)
+                                        {
+                                            Nim2SQL.SysLog.SysLog("Could not update event id " + Alarm.EventNumber.ToString() + " (" + Alarm.sTexts[0] + "/" + Alarm.sTexts[4] + "), the destination is not answering, all events (including this) will be queued");
+                                            WeAreInError = true;
+                                        }
+                                        OpenForTransfer = true;
+                                        break;
 
-                                case Send_SingleObjectHasFailed:
-                                    Nim2SQL.SysLog.SysLog("Could not update event id " + Alarm.EventNumber.ToString() + " (" + Alarm.sTexts[0] + "/" + Alarm.sTexts[4] + "), however the destination seems ok so this event is thrown");
-                                    File.Delete(item_file);
-                                    // A single bad event proves the destination answered, so the
-                                    // error state is cleared.
-                                    WeAreInError = false;
-                                    break;
+                                    case Send_SingleObjectHasFailed:
+                                        Nim2SQL.SysLog.SysLog("Could not update event id " + Alarm.EventNumber.ToString() + " (" + Alarm.sTexts[0] + "/" + Alarm.sTexts[4] + "), however the destination seems ok so this event is thrown");
+                                        File.Delete(item_file);
+                                        // A single bad event proves the destination answered, so the
+                                        // error state is cleared.
+                                        WeAreInError = false;
+                                        break;
 
-                                case Send_Succeeded:
-                                    File.Delete(item_file);
-                                    WeAreInError = false;
-                                    break;
+                                    case Send_Succeeded:
+                                        File.Delete(item_file);
+                                        WeAreInError = false;
+                                        break;
+                                }
+                            }
+                            // Short pause between files keeps a large backlog from hammering the
+                            // database.
+                            Thread.Sleep(10);
+                            if (!ThreadShouldRun || OpenForTransfer)
+                            {
+                                break;
                             }
                         }
-                        // Short pause between files keeps a large backlog from hammering the
-                        // database.
-                        Thread.Sleep(10);
-                        if (!ThreadShouldRun || OpenForTransfer)
-                        {
-                            break;
-                        }
                     }
+                }
+                catch (Exception e)
+                {
+                    Nim2SQL.SysLog.SysLog("'{0}' could not handle the spool files, error: {1}", SectionName, e.Message);
                 }
             }
             ThreadIsRunning = false;
@@ -160,6 +169,7 @@ namespace nsNim2SQL
             int StorageFormat			= PrivateProfile.GetIniFileInt   (PrivateProfile.IniFileFullname(0), SectionName, "StorageFormat",	 0);
             string sStateCommand1 = "";
             string sStateCommand2 = "";
+            System.Data.IDbConnection Connection = null;    // closed when the event has been handled
 
             // Make sure we have commands for the state in question
             switch (Alarm.AlarmState)
@@ -190,6 +200,7 @@ namespace nsNim2SQL
                     GoodTypeExists = true;
                     // open
                     System.Data.SqlClient.SqlConnection SQLConnection = new System.Data.SqlClient.SqlConnection(ConnectionString);
+                    Connection = SQLConnection;
                     SQLConnection.Open();
 
                     // Create a command for the database
@@ -235,6 +246,7 @@ namespace nsNim2SQL
                     GoodTypeExists = true;
                     // open
                     MySql.Data.MySqlClient.MySqlConnection MySQLConnection = new MySql.Data.MySqlClient.MySqlConnection(ConnectionString);
+                    Connection = MySQLConnection;
                     MySQLConnection.Open();
 
                     // Create a command for the database
@@ -276,6 +288,7 @@ namespace nsNim2SQL
                     GoodTypeExists = true;
                     // open
                     System.Data.Odbc.OdbcConnection ODBCConnection = new System.Data.Odbc.OdbcConnection(ConnectionString);
+                    Connection = ODBCConnection;
                     ODBCConnection.Open();
 
                     // Create a command for the database
@@ -334,6 +347,13 @@ namespace nsNim2SQL
                 {
                     Nim2SQL.SysLog.SysLog("'{0}' could not update database, error: {1}", SectionName, e.Message);
                     LastErrorMessage = e.Message;
+                }
+            }
+            finally
+            {
+                if (Connection != null)
+                {
+                    Connection.Close();
                 }
             }
 
