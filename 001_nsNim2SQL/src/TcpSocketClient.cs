@@ -68,7 +68,7 @@ namespace nsNim2SQL
                     Nim2SQL.SysLog.SysLog(Description + " - could not find address to socket client " + sServerAddress);
                 }
             }
-            catch (SocketException e)
+            catch (Exception e)
             {
                 Nim2SQL.SysLog.SysLog(Description + " - could not create socket client thread: " + e.Message);
                 return;

@@ -65,6 +65,7 @@ namespace nsNim2SQL
                     tcpClient.Connect(SocketClient.ServerAddress, SocketClient.ServerPort);
                     TimeoutTimer = 0;
                     KeepAliveTimer = 0;
+                    inBufferLength = 0;     // a partial line from the previous connection is dropped
 
                     networkStream = tcpClient.GetStream();
                     if (networkStream != null)
