@@ -184,7 +184,7 @@ namespace nsNim2SQL
         public void StoreToDisk(string SpoolDir)
         {
             string sSpoolfile;
-            StreamWriter objWriter;
+            StreamWriter objWriter = null;
             bool bItem;
             string[] resArr = AlarmStates.Texts;
             int i;
@@ -235,6 +235,10 @@ namespace nsNim2SQL
             }
             catch (Exception exx)
             {
+                if (objWriter != null)
+                {
+                    objWriter.Close();
+                }
 				Nim2SQL.SysLog.SysLog("Could not spool file to disk '" + sSpoolfile + "' (" + exx.Message + ")");
             }
         }

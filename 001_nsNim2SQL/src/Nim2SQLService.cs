@@ -242,6 +242,7 @@ namespace nsNim2SQL
 
 					sDesc.lpDescription = "Alarm Server for Example Properties";
 					ChangeServiceDescription(serviceHandle, SERVICE_CONFIG_DESCRIPTION, ref sDesc);
+					CloseServiceHandle(serviceHandle);
 				}
 				else
 				{
@@ -268,12 +269,15 @@ namespace nsNim2SQL
 			IntPtr sv_handle = OpenService (sc_handle, svcName, SERVICE_DELETE);
 			if (sv_handle.ToInt32()  == 0) 
 			{
+				CloseServiceHandle (sc_handle);
 				throw new Exception("Could not uninstall service");
 			}
 
 			int iResult = DeleteService (sv_handle);
+			CloseServiceHandle (sv_handle);
 			if (iResult == 0)
 			{
+				CloseServiceHandle (sc_handle);
 				throw new Exception ("Could not uninstall service");
 			} 
 
