@@ -235,6 +235,15 @@ namespace Nim2SQL.Tests
                 Assert.True(Shows(window, alarmLog, i => i.ImageIndex == 2 && HasText(i, "PUMP3")));   // blue: acked
                 Assert.True(Shows(window, sysLog, i => HasText(i, "matched 'Units', will be sent to destinations 'DB1'")));
 
+                ListView debug = window.Get<ListView>("listView_Debug");
+                window.Do(() =>                                             // rows with fewer fields than the lists have columns
+                {
+                    window.Form.AddDebugListItemMethod(new[] { "DEBUG_ADD", "2026-01-02", "03:04:05", "Source1", "10.1.2.3:4000" });
+                    window.Form.AddSysLogListItemMethod(new[] { "SYSLOG_ADD", "2026-01-02" });
+                    window.Form.AddAlarmLogListItemMethod(new[] { "ALARMLOG_ADD", "1", "2026-01-02" });
+                });
+                Assert.Equal(new[] { "2026-01-02", "03:04:05", "Source1", "10.1.2.3:4000" }, window.Row(debug, window.Call(() => debug.Items.Count) - 1));
+
                 // Nim2SQL closes a setup link idle for 1.2 s; the setup's keep-alives (every 0.3 s) hold it open
                 for (int i = 0; i < 25; i++)
                 {

@@ -56,7 +56,9 @@ namespace Nim2SQLSetup
             form.AcceptButton = buttonOk;
             form.CancelButton = buttonCancel;
 
-            return (form.ShowDialog() == DialogResult.OK? textBox.Text : value);
+            string sResult = (form.ShowDialog() == DialogResult.OK? textBox.Text : value);
+            form.Dispose();
+            return sResult;
         }
     }
 }

@@ -439,7 +439,7 @@ namespace Nim2SQLSetup
 
             ListViewItem lvItem = listView_Debug.Items.Add(sFields[1]);
 
-            for (int i = 1; i < listView_Debug.Columns.Count && i < sFields.GetLength(0); i++) {
+            for (int i = 1; i < listView_Debug.Columns.Count && i + 1 < sFields.GetLength(0); i++) {
                 lvItem.SubItems.Add(sFields[i + 1]);
             }
 
@@ -477,7 +477,7 @@ namespace Nim2SQLSetup
 
             ListViewItem lvItem = listView_SysLog.Items.Add(sFields[1]);
 
-            for (int i = 1; i < listView_SysLog.Columns.Count && i < sFields.GetLength(0); i++)
+            for (int i = 1; i < listView_SysLog.Columns.Count && i + 1 < sFields.GetLength(0); i++)
             {
                 lvItem.SubItems.Add(sFields[i + 1]);
             }
@@ -501,7 +501,7 @@ namespace Nim2SQLSetup
                 return;
             }
 
-            if (sFields.GetLength(0) < 2)
+            if (sFields.GetLength(0) < 3)
             {
                 return;
             }
@@ -513,7 +513,7 @@ namespace Nim2SQLSetup
             // sFields[1] must parse as an integer.
             lvItem.ImageIndex = Int32.Parse( sFields[1] );
 
-            for (int i = 1; i < listView_AlarmLog.Columns.Count && i < sFields.GetLength(0); i++)
+            for (int i = 1; i < listView_AlarmLog.Columns.Count && i + 2 < sFields.GetLength(0); i++)
             {
                 lvItem.SubItems.Add(sFields[i + 2]);
             }

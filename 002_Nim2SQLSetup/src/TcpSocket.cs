@@ -41,9 +41,9 @@ namespace Nim2SQLSetup
 				}
 				ServerPort = int.Parse(PrivateProfile.Item(sServerAddress, 1, ':'));
 
-				// A port outside 1..65535 leaves the client inert, with ThreadIsRunning false so
-				// Shutdown returns at once.
-				if ((ServerPort > 0) && (ServerPort < 65536))
+				// No IPv4 address or a port outside 1..65535 leaves the client inert, with
+				// ThreadIsRunning false so Shutdown returns at once.
+				if ((ServerAddress != null) && (ServerPort > 0) && (ServerPort < 65536))
 				{
 					ThreadIsRunning = true;
 					ClientThread = new TcpSocketClientThread(this);
@@ -198,6 +198,7 @@ namespace Nim2SQLSetup
 
 					TimeoutTimer = 0;
 					KeepAliveTimer = 0;
+					inBufferLength = 0;	// a partial line from the previous connection is dropped
 
 					networkStream = tcpClient.GetStream();
 					if (networkStream != null)
