@@ -26,7 +26,7 @@ namespace Nim2SQL.Tests
     }
 
     /// <summary>
-    /// DestinationThread draining Spool\DB1 into MariaDB (started by .ci/run, schema 001_nsNim2SQL/Nim2SQL.sql),
+    /// DestinationThread draining Spool\DB1 into MariaDB (started by .ci/run, schema nsNim2SQL/Nim2SQL.sql),
     /// with the shipped [Destination_DBn] settings.
     /// </summary>
     public class DestinationTests : IClassFixture<SqlServerStandIn>

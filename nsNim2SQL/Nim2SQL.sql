@@ -1,5 +1,5 @@
 -- The database, user and table that the shipped Settings/Nim2SQL.ini writes to (MariaDB/MySQL).
--- Apply as the database's administrator: mariadb -u root < 001_nsNim2SQL/Nim2SQL.sql
+-- Apply as the database's administrator: mariadb -u root < nsNim2SQL/Nim2SQL.sql
 CREATE DATABASE IF NOT EXISTS nim2sql CHARACTER SET utf8mb4;
 CREATE USER IF NOT EXISTS 'nim2sql'@'127.0.0.1' IDENTIFIED BY 'nim2sql';
 CREATE USER IF NOT EXISTS 'nim2sql'@'localhost' IDENTIFIED BY 'nim2sql';
