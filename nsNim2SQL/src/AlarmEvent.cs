@@ -97,7 +97,7 @@ namespace nsNim2SQL
 
             string sFilename;
 
-            sFilename = PrivateProfile.IniFileFullname(2);
+            sFilename = PrivateProfile.IniFileFullname(PrivateProfile.INIFILE_FILTER);
             // Only the first ':'-separated field of the sender address is matched, so a
             // "host:port" sender matches on the host alone.
             string localalarmIP = PrivateProfile.GetBestMatchingIP(sFilename, "IPFilter", PrivateProfile.Item(sClientIP, 0, ':'));
@@ -172,7 +172,7 @@ namespace nsNim2SQL
                 Nim2SQL.EventCounter = 0;
 
             // save it directly so we don't generate same id twice if Nim2SQL stops
-            PrivateProfile.WriteIniFileInt(PrivateProfile.IniFileFullname(0), "General", "EventCounter", Nim2SQL.EventCounter);
+            PrivateProfile.WriteIniFileInt(PrivateProfile.IniFileFullname(), "General", "EventCounter", Nim2SQL.EventCounter);
         }
         public void AddDestinationText(string NewDestination)
         {

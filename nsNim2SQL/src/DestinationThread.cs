@@ -133,10 +133,10 @@ namespace nsNim2SQL
 
             switch (DestinationType)
             {
-                case 0:
-                case 1:
-                case 2:
-                case 3:
+                case AlarmEvent.DestinationDB1:
+                case AlarmEvent.DestinationDB2:
+                case AlarmEvent.DestinationDB3:
+                case AlarmEvent.DestinationDB4:
                     try
                     {
                         iSendResult = SendToDestinationDB(Alarm);
@@ -161,12 +161,12 @@ namespace nsNim2SQL
             bool GoodTypeExists = false;
 
             // Read settings for destination
-            string DestinationType		= PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(0), SectionName, "DestinationType",		 "none").ToUpper();
-            string ConnectionString		= PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(0), SectionName, "ConnectionString",	 "");
-            string sCommandString1		= PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(0), SectionName, "CommandString1",		 "");
-            string sCommandString2		= PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(0), SectionName, "CommandString2",		 "");
-            string CharSet				= PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(0), SectionName, "Charset", "IBM437");
-            int StorageFormat			= PrivateProfile.GetIniFileInt   (PrivateProfile.IniFileFullname(0), SectionName, "StorageFormat",	 0);
+            string DestinationType		= PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(), SectionName, "DestinationType",		 "none").ToUpper();
+            string ConnectionString		= PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(), SectionName, "ConnectionString",	 "");
+            string sCommandString1		= PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(), SectionName, "CommandString1",		 "");
+            string sCommandString2		= PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(), SectionName, "CommandString2",		 "");
+            string CharSet				= PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(), SectionName, "Charset", "IBM437");
+            int StorageFormat			= PrivateProfile.GetIniFileInt   (PrivateProfile.IniFileFullname(), SectionName, "StorageFormat",	 0);
             string sStateCommand1 = "";
             string sStateCommand2 = "";
             System.Data.IDbConnection Connection = null;    // closed when the event has been handled
@@ -174,19 +174,19 @@ namespace nsNim2SQL
             // Make sure we have commands for the state in question
             switch (Alarm.AlarmState)
             {
-                case 0:
-                    sStateCommand1 = PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(0), SectionName, "CommandStringInActive1", sCommandString1);
-                    sStateCommand2 = PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(0), SectionName, "CommandStringInActive2", sCommandString2);
+                case AlarmStates.InActive:
+                    sStateCommand1 = PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(), SectionName, "CommandStringInActive1", sCommandString1);
+                    sStateCommand2 = PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(), SectionName, "CommandStringInActive2", sCommandString2);
                     break;
 
-                case 1:
-                    sStateCommand1 = PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(0), SectionName, "CommandStringActive1", sCommandString1);
-                    sStateCommand2 = PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(0), SectionName, "CommandStringActive2", sCommandString2);
+                case AlarmStates.Active:
+                    sStateCommand1 = PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(), SectionName, "CommandStringActive1", sCommandString1);
+                    sStateCommand2 = PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(), SectionName, "CommandStringActive2", sCommandString2);
                     break;
 
-                case 2:
-                    sStateCommand1 = PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(0), SectionName, "CommandStringAcked1", sCommandString1);
-                    sStateCommand2 = PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(0), SectionName, "CommandStringAcked2", sCommandString2);
+                case AlarmStates.Acked:
+                    sStateCommand1 = PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(), SectionName, "CommandStringAcked1", sCommandString1);
+                    sStateCommand2 = PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(), SectionName, "CommandStringAcked2", sCommandString2);
                     break;
             }
 
@@ -214,7 +214,7 @@ namespace nsNim2SQL
                     // An empty first command skips both commands, even when CommandString2 is set.
                     if (SQLCommand.CommandText.Length > 0)
                     {
-                        Nim2SQL.SysLog.Debug(4, SectionName, ConnectionString, null, 0, 0, SQLCommand.CommandText);
+                        Nim2SQL.SysLog.Debug(SysLogAndDebug.Direction_SQL, SectionName, ConnectionString, null, 0, 0, SQLCommand.CommandText);
                         rowsUpdated = SQLCommand.ExecuteNonQuery();
                         if (rowsUpdated > 0)
                         {
@@ -224,7 +224,7 @@ namespace nsNim2SQL
                         else
                         {
                             SQLCommand.CommandText = FormatCommand(Alarm, sStateCommand2);
-                            Nim2SQL.SysLog.Debug(4, SectionName, ConnectionString, null, 0, 0, SQLCommand.CommandText);
+                            Nim2SQL.SysLog.Debug(SysLogAndDebug.Direction_SQL, SectionName, ConnectionString, null, 0, 0, SQLCommand.CommandText);
                             rowsUpdated = SQLCommand.ExecuteNonQuery();
                             if (rowsUpdated < 1)
                             {
@@ -259,7 +259,7 @@ namespace nsNim2SQL
                     MySQLCommand.CommandText = FormatCommand(Alarm, sStateCommand1, true);
                     if (MySQLCommand.CommandText.Length > 0)
                     {
-                        Nim2SQL.SysLog.Debug(4, SectionName, ConnectionString, null, 0, 0, MySQLCommand.CommandText);
+                        Nim2SQL.SysLog.Debug(SysLogAndDebug.Direction_SQL, SectionName, ConnectionString, null, 0, 0, MySQLCommand.CommandText);
                         rowsUpdated = MySQLCommand.ExecuteNonQuery();
                         if (rowsUpdated > 0)
                         {
@@ -268,7 +268,7 @@ namespace nsNim2SQL
                         else
                         {
                             MySQLCommand.CommandText = FormatCommand(Alarm, sStateCommand2, true);
-                            Nim2SQL.SysLog.Debug(4, SectionName, ConnectionString, null, 0, 0, MySQLCommand.CommandText);
+                            Nim2SQL.SysLog.Debug(SysLogAndDebug.Direction_SQL, SectionName, ConnectionString, null, 0, 0, MySQLCommand.CommandText);
                             rowsUpdated = MySQLCommand.ExecuteNonQuery();
                             if (rowsUpdated < 1)
                             {
@@ -299,7 +299,7 @@ namespace nsNim2SQL
                     ODBCCommand.CommandText = FormatCommand(Alarm, sStateCommand1);
                     if (ODBCCommand.CommandText.Length > 0)
                     {
-                        Nim2SQL.SysLog.Debug(4, SectionName, ConnectionString, null, 0, 0, ODBCCommand.CommandText);
+                        Nim2SQL.SysLog.Debug(SysLogAndDebug.Direction_SQL, SectionName, ConnectionString, null, 0, 0, ODBCCommand.CommandText);
                         rowsUpdated = ODBCCommand.ExecuteNonQuery();
                         if (rowsUpdated > 0)
                         {
@@ -308,7 +308,7 @@ namespace nsNim2SQL
                         else
                         {
                             ODBCCommand.CommandText = FormatCommand(Alarm, sStateCommand2);
-                            Nim2SQL.SysLog.Debug(4, SectionName, ConnectionString, null, 0, 0, ODBCCommand.CommandText);
+                            Nim2SQL.SysLog.Debug(SysLogAndDebug.Direction_SQL, SectionName, ConnectionString, null, 0, 0, ODBCCommand.CommandText);
                             rowsUpdated = ODBCCommand.ExecuteNonQuery();
                             if (rowsUpdated < 1)
                             {

@@ -117,16 +117,16 @@ namespace nsNim2SQL
             Int32.TryParse(PrivateProfile.Item(PrivateProfile.GetIniFileString(sINIFile, "General", "Nim2SQLAddress", "0:0"), 1, ':'), out iNim2SQLSetupPort);
             Nim2SQLSetupConnection = new TcpSocketServer(TcpSocketServer.ConnectionType_Nim2SQLClient, "Nim2SQLSetup", iNim2SQLSetupPort, 0, 15000);
 
-            DB1Destination = new DestinationThread(0);
+            DB1Destination = new DestinationThread(AlarmEvent.DestinationDB1);
             (new Thread(new ThreadStart(DB1Destination.RunThread))).Start();
 
-            DB2Destination = new DestinationThread(1);
+            DB2Destination = new DestinationThread(AlarmEvent.DestinationDB2);
             (new Thread(new ThreadStart(DB2Destination.RunThread))).Start();
 
-            DB3Destination = new DestinationThread(2);
+            DB3Destination = new DestinationThread(AlarmEvent.DestinationDB3);
             (new Thread(new ThreadStart(DB3Destination.RunThread))).Start();
 
-            DB4Destination = new DestinationThread(3);
+            DB4Destination = new DestinationThread(AlarmEvent.DestinationDB4);
             (new Thread(new ThreadStart(DB4Destination.RunThread))).Start();
 
             SysLog.SysLog("All sockets and thread have started");

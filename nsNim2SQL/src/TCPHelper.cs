@@ -73,7 +73,7 @@ namespace nsNim2SQL
                                                             sClientIP,
                                                             Alarm[1],
                                                             Alarm[2]);
-                        for (int i = 0; i < 16; i++)
+                        for (int i = 0; i < AlarmEvent.MaxTextElements; i++)
                             AlarmEvent.sTexts[i] = Alarm[i + 3];
 
                         AlarmEvent.RouteEvent();

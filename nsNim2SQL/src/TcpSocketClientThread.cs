@@ -39,7 +39,7 @@ namespace nsNim2SQL
                         byte[] b = encoding.GetBytes(SendString);
                         // The debug copy is taken before the write, so a send that then fails
                         // still shows up in the debug output.
-                        Nim2SQL.SysLog.Debug(2, SocketClient.Description, sClientIP, b, 0, b.GetLength(0), null);
+                        Nim2SQL.SysLog.Debug(SysLogAndDebug.Direction_Nim2SQL2TcpServer, SocketClient.Description, sClientIP, b, 0, b.GetLength(0), null);
                         networkStream.Write(b, 0, b.GetLength(0));
                     }
                     catch (Exception e)
@@ -108,7 +108,7 @@ namespace nsNim2SQL
                             int BuffLen = networkStream.Read(inBuffer, inBufferLength, BUFLENGTH - inBufferLength);
                             if (BuffLen <= 0)
                                 break;
-                            Nim2SQL.SysLog.Debug(3, SocketClient.Description, sClientIP, inBuffer, inBufferLength, BuffLen, null);
+                            Nim2SQL.SysLog.Debug(SysLogAndDebug.Direction_TcpServer2Nim2SQL, SocketClient.Description, sClientIP, inBuffer, inBufferLength, BuffLen, null);
                             TimeoutTimer = 0;
 
                             inBufferLength += BuffLen;
@@ -123,11 +123,11 @@ namespace nsNim2SQL
                                     inString = encoding.GetString(inBuffer, 0, i);
                                     inString = inString.Replace("\0", "");
                                     inString = inString.Replace("\r", "");
-                                    // Only connection type 10 is dispatched. Lines on other types
-                                    // are split and then dropped.
+                                    // Only GenericTCP connections are dispatched. Lines on other
+                                    // types are split and then dropped.
                                     switch(SocketClient.ConnectionType)
                                     {
-                                        case 10:
+                                        case TcpSocketClient.ConnectionType_GenericTCP:
                                             TCPHelper.ReceivedLine_GenericTCP(PrivateProfile.Item(sClientIP, 0, ':'), inString, SocketClient.Description);
                                             break;
                                     }

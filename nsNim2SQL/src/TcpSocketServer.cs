@@ -175,7 +175,7 @@ namespace nsNim2SQL
                         SendBytes = encoding.GetBytes(SendString);
                         if (SocketServer.ConnectionType != TcpSocketServer.ConnectionType_Nim2SQLClient)
                         {
-                            Nim2SQL.SysLog.Debug(0, SocketServer.Description, sClientIP, SendBytes, 0, SendBytes.GetLength(0), null);
+                            Nim2SQL.SysLog.Debug(SysLogAndDebug.Direction_Nim2SQL2TcpClient, SocketServer.Description, sClientIP, SendBytes, 0, SendBytes.GetLength(0), null);
                         }
                         networkStream.Write(SendBytes, 0, SendBytes.GetLength(0));
                         bSent = true;
@@ -262,10 +262,10 @@ namespace nsNim2SQL
                         try
                         {
                             // Look up the encoding configured for this client address
-                            string sLeft = PrivateProfile.GetBestMatchingIP(PrivateProfile.IniFileFullname(2), "Conversion", PrivateProfile.Item(sClientIP, 0, ':'));
+                            string sLeft = PrivateProfile.GetBestMatchingIP(PrivateProfile.IniFileFullname(PrivateProfile.INIFILE_FILTER), "Conversion", PrivateProfile.Item(sClientIP, 0, ':'));
                             if (sLeft != "")
                             {
-                                String sTemp = PrivateProfile.Item(PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(2), "Conversion", sLeft, ""), 2, '|');
+                                String sTemp = PrivateProfile.Item(PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(PrivateProfile.INIFILE_FILTER), "Conversion", sLeft, ""), 2, '|');
                                 encoding = Encoding.GetEncoding(sTemp);
                             }
                         }
@@ -285,7 +285,7 @@ namespace nsNim2SQL
                             break;
                         if (SocketServer.ConnectionType != TcpSocketServer.ConnectionType_Nim2SQLClient)
                         {
-                            Nim2SQL.SysLog.Debug(1, SocketServer.Description, sClientIP, inBuffer, inBufferLength, iLen, null);
+                            Nim2SQL.SysLog.Debug(SysLogAndDebug.Direction_TcpClient2Nim2SQL, SocketServer.Description, sClientIP, inBuffer, inBufferLength, iLen, null);
                         }
 
                         TimeoutTimer = 0;
@@ -389,7 +389,7 @@ namespace nsNim2SQL
                 case "TESTALARM":
                     {
                         AlarmEvent OneEvent = new AlarmEvent(saParameters[2] == "1", Int32.Parse(saParameters[1]), saParameters[6], saParameters[4], saParameters[5]);
-                        for (int i = 0; i < 16 && i + 7 < saParameters.GetLength(0); i++)
+                        for (int i = 0; i < AlarmEvent.MaxTextElements && i + 7 < saParameters.GetLength(0); i++)
                         {
                             OneEvent.sTexts[i] = saParameters[i + 7];
                         }
