@@ -100,7 +100,7 @@ namespace nsNim2SQL
             sFilename = PrivateProfile.IniFileFullname(PrivateProfile.INIFILE_FILTER);
             // Only the first ':'-separated field of the sender address is matched, so a
             // "host:port" sender matches on the host alone.
-            string localalarmIP = PrivateProfile.GetBestMatchingIP(sFilename, "IPFilter", PrivateProfile.Item(sClientIP, 0, ':'));
+            string sBestMatchIP = PrivateProfile.GetBestMatchingIP(sFilename, "IPFilter", PrivateProfile.Item(sClientIP, 0, ':'));
             
             // The number is taken before the counter is incremented at the end. StoreToDisk's file
             // name, built from the counter in between, therefore carries this same number.
@@ -108,10 +108,10 @@ namespace nsNim2SQL
 
             // An IP match takes priority, and the tag filter on sTexts[0] is only tried when no IP
             // matches. With neither, the event is logged as unroutable but still counted.
-            if (localalarmIP != "")                                                    // we've found a matching ip address (highest priority)
+            if (sBestMatchIP != "")                                                    // we've found a matching ip address (highest priority)
             {
-                BestMatchDescription = localalarmIP;
-                sRoutingText = PrivateProfile.GetIniFileString(sFilename, "IPFilter", localalarmIP, "");
+                BestMatchDescription = sBestMatchIP;
+                sRoutingText = PrivateProfile.GetIniFileString(sFilename, "IPFilter", sBestMatchIP, "");
             }
             else
             {
@@ -246,31 +246,31 @@ namespace nsNim2SQL
         {
             try
             {
-                StreamReader readerToolbox = System.IO.File.OpenText(FileName);
-                AlarmState = int.Parse(readerToolbox.ReadLine());
+                StreamReader reader = System.IO.File.OpenText(FileName);
+                AlarmState = int.Parse(reader.ReadLine());
                 // The state text is skipped, so it is derived from AlarmState again and not taken
                 // from the file.
-                readerToolbox.ReadLine();       // not used, retrieved from AlarmStates list
-                EventNumber = int.Parse(readerToolbox.ReadLine());
-                ArrivedDateTime = DateTime.Parse(readerToolbox.ReadLine());
-                AlarmDateTime = DateTime.Parse(readerToolbox.ReadLine());
-                sClientIP = readerToolbox.ReadLine();
-                BestMatchDescription = readerToolbox.ReadLine();
+                reader.ReadLine();       // not used, retrieved from AlarmStates list
+                EventNumber = int.Parse(reader.ReadLine());
+                ArrivedDateTime = DateTime.Parse(reader.ReadLine());
+                AlarmDateTime = DateTime.Parse(reader.ReadLine());
+                sClientIP = reader.ReadLine();
+                BestMatchDescription = reader.ReadLine();
                 // This is the line that StoreToDisk fills with the destination flags, and it is
                 // kept here as text.
-                DestinationsAsText = readerToolbox.ReadLine();
+                DestinationsAsText = reader.ReadLine();
                 for (int i = 0; i < 10; i++)        // skip reserved rows
                 {
-                    readerToolbox.ReadLine();
+                    reader.ReadLine();
                 }
                 // A file with fewer lines leaves nulls in sTexts instead of throwing, because
                 // ReadLine returns null at end of file.
                 for (int i = 0; i < sTexts.GetLength(0); i++)
                 {
-                    sTexts[i] = readerToolbox.ReadLine();
+                    sTexts[i] = reader.ReadLine();
                 }
 
-                readerToolbox.Close();
+                reader.Close();
             }
             catch (Exception exx)
             {

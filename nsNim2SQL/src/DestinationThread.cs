@@ -6,8 +6,8 @@ namespace nsNim2SQL
 {
 	/// <summary>
 	/// Drains one destination's spool folder into its configured database, one thread per
-	/// destination type; outcomes of each send decide whether a spool file is deleted or kept for
-	/// retry.
+	/// destination (DB1 to DB4); outcomes of each send decide whether a spool file is deleted or
+	/// kept for retry.
 	/// </summary>
 	public class DestinationThread
 	{
@@ -24,21 +24,21 @@ namespace nsNim2SQL
 		public bool ThreadShouldRun;
 		public bool WeAreInError;
 		public int LastEventCounter;
-		public int DestinationType;
+		public int DestinationIndex;
 		public AlarmEvent Alarm;
 		public string SectionName;
 		private string LastErrorMessage;
 
-		public DestinationThread(int iDestinationType)
+		public DestinationThread(int iDestinationIndex)
 		{
 			ThreadShouldRun = true;
 			ThreadIsRunning = true;
-			DestinationType = iDestinationType;
+			DestinationIndex = iDestinationIndex;
 			LastErrorMessage = "";
-			SectionName = "Destination_" + AlarmEvent.DestinationNames[DestinationType];
+			SectionName = "Destination_" + AlarmEvent.DestinationNames[DestinationIndex];
 			// Spool folder is one subfolder per destination name under the common spool path;
-			// DestinationType must index AlarmEvent.DestinationNames or this throws.
-			SpoolPath   = PrivateProfile.SpoolFilesPath() + "\\" + AlarmEvent.DestinationNames[DestinationType];
+			// DestinationIndex must index AlarmEvent.DestinationNames or this throws.
+			SpoolPath   = PrivateProfile.SpoolFilesPath() + "\\" + AlarmEvent.DestinationNames[DestinationIndex];
 			Nim2SQL.SysLog.DebugSourceOrDestinations.Add(SectionName);
 		}
 
@@ -61,21 +61,20 @@ namespace nsNim2SQL
                 {
                     // Sorting by file name sets the send order; files keep arriving in that order only
                     // if their names sort by age.
-                    string[] edit_files = Directory.GetFiles(SpoolPath, "*.spl");
-                    Array.Sort(edit_files);
+                    string[] SpoolFiles = Directory.GetFiles(SpoolPath, "*.spl");
+                    Array.Sort(SpoolFiles);
 
-                    if (edit_files.GetLength(0) > 0)
+                    if (SpoolFiles.GetLength(0) > 0)
                     {
                         // Set when the destination is down; ends this pass so the remaining files stay
                         // queued in order and are retried on the next wake-up.
-                        bool OpenForTransfer = false;
-                        // Edit alarms
-                        foreach (string item_file in edit_files)
+                        bool DestinationIsDown = false;
+                        foreach (string SpoolFile in SpoolFiles)
                         {
                             Alarm = new AlarmEvent();
                             // A file that cannot be restored is neither sent nor deleted, so it is
                             // tried again on every pass.
-                            if (Alarm.RestoreFromDisk(item_file))
+                            if (Alarm.RestoreFromDisk(SpoolFile))
                             {
                                 int iSendResult = SendToDestination(Alarm);
                                 switch (iSendResult)
@@ -88,19 +87,19 @@ namespace nsNim2SQL
                                             Nim2SQL.SysLog.SysLog("Could not update event id " + Alarm.EventNumber.ToString() + " (" + Alarm.sTexts[0] + "/" + Alarm.sTexts[4] + "), the destination is not answering, all events (including this) will be queued");
                                             WeAreInError = true;
                                         }
-                                        OpenForTransfer = true;
+                                        DestinationIsDown = true;
                                         break;
 
                                     case Send_SingleObjectHasFailed:
                                         Nim2SQL.SysLog.SysLog("Could not update event id " + Alarm.EventNumber.ToString() + " (" + Alarm.sTexts[0] + "/" + Alarm.sTexts[4] + "), however the destination seems ok so this event is thrown");
-                                        File.Delete(item_file);
+                                        File.Delete(SpoolFile);
                                         // A single bad event proves the destination answered, so the
                                         // error state is cleared.
                                         WeAreInError = false;
                                         break;
 
                                     case Send_Succeeded:
-                                        File.Delete(item_file);
+                                        File.Delete(SpoolFile);
                                         WeAreInError = false;
                                         break;
                                 }
@@ -108,7 +107,7 @@ namespace nsNim2SQL
                             // Short pause between files keeps a large backlog from hammering the
                             // database.
                             Thread.Sleep(10);
-                            if (!ThreadShouldRun || OpenForTransfer)
+                            if (!ThreadShouldRun || DestinationIsDown)
                             {
                                 break;
                             }
@@ -124,14 +123,14 @@ namespace nsNim2SQL
         }
 
         /// <summary>
-        /// Only destination types 0 to 3 are sent; any other type returns Send_Succeeded, so its
+        /// Only destinations DB1 to DB4 are sent; any other index returns Send_Succeeded, so its
         /// files are deleted without being stored.
         /// </summary>
         public int SendToDestination(AlarmEvent Alarm)
         {
             int iSendResult = Send_Succeeded;
 
-            switch (DestinationType)
+            switch (DestinationIndex)
             {
                 case AlarmEvent.DestinationDB1:
                 case AlarmEvent.DestinationDB2:

@@ -12,9 +12,9 @@ namespace nsNim2SQL
         /// </summary>
         static public bool ReceivedLine_GenericTCP(string sClientIP, string SingleLine, string PortDescription)
         {
-            bool rBool = false;
+            bool bRouted = false;
             if (SingleLine == "")
-                return rBool;
+                return bRouted;
             try
             {
                 string[] Params = SingleLine.Split('|');
@@ -23,61 +23,61 @@ namespace nsNim2SQL
                 if (Params.GetLength(0) < 1)
                 {
                     Nim2SQL.SysLog.SysLog(PortDescription + " - " + sClientIP + " message too short: '" + SingleLine + "'");
-                    return rBool;
+                    return bRouted;
                 }
 
                 // Nineteen slots are the state, two header fields and 16 texts. Fields past 19 are
                 // ignored and missing ones become "", so short lines still fill every text.
-                string[] Alarm = new string[19];
+                string[] AlarmFields = new string[19];
                 for (int i = 0; i < Params.GetLength(0); i++)
                 {
-                    if (i < Alarm.GetLength(0))
-                        Alarm[i] = Params[i];
+                    if (i < AlarmFields.GetLength(0))
+                        AlarmFields[i] = Params[i];
                 }
-                for (int i = Params.GetLength(0); i < Alarm.GetLength(0); i++)
+                for (int i = Params.GetLength(0); i < AlarmFields.GetLength(0); i++)
                 {
-                    Alarm[i] = "";
+                    AlarmFields[i] = "";
                 }
-                int iSKIP;
-                switch (Alarm[0].Trim().ToUpper())
+                int iAlarmState;
+                switch (AlarmFields[0].Trim().ToUpper())
                 {
                     case "ACTIVE":
                     case "AKTIVT":
                     case "LARM":
-                        iSKIP = AlarmStates.Active;
+                        iAlarmState = AlarmStates.Active;
                         break;
                     case "INACTIVE":
                     case "INAKTIVT":
                     case "ÅTERGÅTT":
-                        iSKIP = AlarmStates.InActive;
+                        iAlarmState = AlarmStates.InActive;
                         break;
                     case "ACKED":
                     case "ACKNOWLEDGED":
                     case "KVITTERAT":
-                        iSKIP = AlarmStates.Acked;
+                        iAlarmState = AlarmStates.Acked;
                         break;
                     default:
                         // Unrecognised words fall back to a numeric state. A non-number throws and
                         // is logged as invalid by the catch below.
-                        iSKIP = Int32.Parse(Alarm[0]);
+                        iAlarmState = Int32.Parse(AlarmFields[0]);
                         break;
                 }
                 // Numeric states outside 0..2 are logged as bad and not routed.
-                switch (iSKIP)
+                switch (iAlarmState)
                 {
                     case AlarmStates.InActive:
                     case AlarmStates.Active:
                     case AlarmStates.Acked:
-                        AlarmEvent AlarmEvent = new AlarmEvent(false,
-                                                            iSKIP,
+                        AlarmEvent OneEvent = new AlarmEvent(false,
+                                                            iAlarmState,
                                                             sClientIP,
-                                                            Alarm[1],
-                                                            Alarm[2]);
+                                                            AlarmFields[1],
+                                                            AlarmFields[2]);
                         for (int i = 0; i < AlarmEvent.MaxTextElements; i++)
-                            AlarmEvent.sTexts[i] = Alarm[i + 3];
+                            OneEvent.sTexts[i] = AlarmFields[i + 3];
 
-                        AlarmEvent.RouteEvent();
-                        rBool = true;
+                        OneEvent.RouteEvent();
+                        bRouted = true;
                         break;
                     default:
                         Nim2SQL.SysLog.SysLog(PortDescription + " - " + sClientIP + " status is bad '" + SingleLine + "'");
@@ -88,7 +88,7 @@ namespace nsNim2SQL
             {
                 Nim2SQL.SysLog.SysLog(PortDescription + " - " + sClientIP + " message seems to be invalid '" + SingleLine + "', felmeddelande: " + e.Message);
             }
-            return rBool;
+            return bRouted;
         }
         /// <summary>
         /// Both references are nulled through ref so the caller's fields read as closed. Close

@@ -60,9 +60,9 @@ namespace nsNim2SQL
                 // Create an object/thread
                 lock (this)
                 {
-                    TcpSocketServerThread TcpServerSocket_argument = new TcpSocketServerThread(this);
-                    (new Thread(new ThreadStart(TcpServerSocket_argument.RunThread))).Start();
-                    ServerSockets.Add(TcpServerSocket_argument);
+                    TcpSocketServerThread NewServerSocket = new TcpSocketServerThread(this);
+                    (new Thread(new ThreadStart(NewServerSocket.RunThread))).Start();
+                    ServerSockets.Add(NewServerSocket);
                 }
                 Nim2SQL.SysLog.SysLog(Description + " - listening for connection attemps at port " + ListenPort);
             }
@@ -205,9 +205,9 @@ namespace nsNim2SQL
 
                     networkStream = tcpClient.GetStream();
 
-                    TcpSocketServerThread TcpServerSocket_argument = new TcpSocketServerThread(SocketServer);
-                    (new Thread(new ThreadStart(TcpServerSocket_argument.RunThread))).Start();
-                    SocketServer.ServerSockets.Add(TcpServerSocket_argument);
+                    TcpSocketServerThread NewServerSocket = new TcpSocketServerThread(SocketServer);
+                    (new Thread(new ThreadStart(NewServerSocket.RunThread))).Start();
+                    SocketServer.ServerSockets.Add(NewServerSocket);
                     bNextAcceptStarted = true;
                 }
 
@@ -262,11 +262,11 @@ namespace nsNim2SQL
                         try
                         {
                             // Look up the encoding configured for this client address
-                            string sLeft = PrivateProfile.GetBestMatchingIP(PrivateProfile.IniFileFullname(PrivateProfile.INIFILE_FILTER), "Conversion", PrivateProfile.Item(sClientIP, 0, ':'));
-                            if (sLeft != "")
+                            string BestMatchingIP = PrivateProfile.GetBestMatchingIP(PrivateProfile.IniFileFullname(PrivateProfile.INIFILE_FILTER), "Conversion", PrivateProfile.Item(sClientIP, 0, ':'));
+                            if (BestMatchingIP != "")
                             {
-                                String sTemp = PrivateProfile.Item(PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(PrivateProfile.INIFILE_FILTER), "Conversion", sLeft, ""), 2, '|');
-                                encoding = Encoding.GetEncoding(sTemp);
+                                String sEncoding = PrivateProfile.Item(PrivateProfile.GetIniFileString(PrivateProfile.IniFileFullname(PrivateProfile.INIFILE_FILTER), "Conversion", BestMatchingIP, ""), 2, '|');
+                                encoding = Encoding.GetEncoding(sEncoding);
                             }
                         }
                         catch
@@ -350,9 +350,9 @@ namespace nsNim2SQL
                 {
                     if (!bNextAcceptStarted && SocketServer.ThreadsShouldRun)
                     {
-                        TcpSocketServerThread TcpServerSocket_argument = new TcpSocketServerThread(SocketServer);
-                        (new Thread(new ThreadStart(TcpServerSocket_argument.RunThread))).Start();
-                        SocketServer.ServerSockets.Add(TcpServerSocket_argument);
+                        TcpSocketServerThread NewServerSocket = new TcpSocketServerThread(SocketServer);
+                        (new Thread(new ThreadStart(NewServerSocket.RunThread))).Start();
+                        SocketServer.ServerSockets.Add(NewServerSocket);
                     }
                 }
             }
