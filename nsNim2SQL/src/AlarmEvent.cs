@@ -185,10 +185,7 @@ namespace nsNim2SQL
         {
             string sSpoolfile;
             StreamWriter objWriter = null;
-            bool bItem;
-            string[] resArr = AlarmStates.Texts;
             int i;
-            string sItem;
 
             // For example, counter 42 gives "..._0042". D4 is a minimum width, so 123456 gives
             // "_123456". Two events in the same second only differ by this number.
@@ -206,16 +203,15 @@ namespace nsNim2SQL
                 objWriter.WriteLine(AlarmState.ToString());
                 // An AlarmState outside Texts throws here, and the catch below logs it instead of
                 // spooling.
-                objWriter.WriteLine(resArr[AlarmState]);
+                objWriter.WriteLine(AlarmStates.Texts[AlarmState]);
                 objWriter.WriteLine(EventNumber.ToString());
                 objWriter.WriteLine(ArrivedDateTime.ToString());
                 objWriter.WriteLine(AlarmDateTime.ToString());
                 objWriter.WriteLine(sClientIP);
                 objWriter.WriteLine(BestMatchDescription);
 
-                foreach (bool loopVariable in Destinations)
+                foreach (bool bItem in Destinations)
                 {
-                    bItem = loopVariable;
                     objWriter.Write((bItem == true) ? "1," : "0,");
                 }
                 objWriter.WriteLine("");
@@ -225,9 +221,8 @@ namespace nsNim2SQL
                 {
                     objWriter.WriteLine("<reserved>");                              // not used anymore, was source for description, don't need it no more
                 }
-                foreach (string loopVariable in sTexts)
+                foreach (string sItem in sTexts)
                 {
-                    sItem = loopVariable;
                     objWriter.WriteLine(sItem);
                 }
                 objWriter.Close();

@@ -371,10 +371,7 @@ namespace nsNim2SQL
         /// </summary>
         private string FormatCommand(AlarmEvent Alarm, string sFormat, bool backslashEscapes)
         {
-            string work = sFormat;
-            string sOutcome;
-
-            sOutcome = string.Format(work,
+            return string.Format(sFormat,
                 Alarm.AlarmState.ToString(),						// 00
                 EscapeSqlText(AlarmStates.Texts[Alarm.AlarmState], backslashEscapes),		// 01
                 Alarm.ArrivedDateTime,					// 02
@@ -411,7 +408,6 @@ namespace nsNim2SQL
                 EscapeSqlText(Alarm.sTexts[13], backslashEscapes),					// 33
                 EscapeSqlText(Alarm.sTexts[14], backslashEscapes),					// 34
                 EscapeSqlText(Alarm.sTexts[15], backslashEscapes));					// 35
-            return sOutcome;
         }
 
         // doubles single quotes (and backslashes, for servers that treat them as escapes)

@@ -269,8 +269,7 @@ namespace nsNim2SQL
             {
             }
 
-            String[] sTemp = AlarmEvent.DestinationNames;
-            foreach (String sDestinationName in sTemp)
+            foreach (String sDestinationName in AlarmEvent.DestinationNames)
             {
                 try
                 {

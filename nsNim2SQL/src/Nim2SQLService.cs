@@ -186,15 +186,13 @@ namespace nsNim2SQL
 		const int SERVICE_CONFIG_DESCRIPTION	= 0x00000001;
 
 		/// <summary>
-		/// Same as STANDARD_RIGHTS_REQUIRED combined with every SC_MANAGER_* right listed above
-		/// (0xF003F).
+		/// Same as STANDARD_RIGHTS_REQUIRED combined with every SC_MANAGER_* right listed above.
 		/// </summary>
-		const int SC_MANAGER_ALL_ACCESS			= 983103;
+		const int SC_MANAGER_ALL_ACCESS			= 0x000F003F;
 		/// <summary>
-		/// Same as STANDARD_RIGHTS_REQUIRED combined with every SERVICE_* right listed above
-		/// (0xF01FF).
+		/// Same as STANDARD_RIGHTS_REQUIRED combined with every SERVICE_* right listed above.
 		/// </summary>
-		const int SERVICE_ALL_ACCESS			= 983551;
+		const int SERVICE_ALL_ACCESS			= 0x000F01FF;
 		const int SERVICE_AUTO_START			= 0x00000002;		// Started by the system at system boot
 
 		static public void InstallService(string svcName, string svcDispName, string svcUserName, string svcPassword)

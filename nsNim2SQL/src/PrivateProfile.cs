@@ -46,23 +46,19 @@ namespace nsNim2SQL
         }
         public static string SettingsPath()
         {
-            string sDefaultIniFile = ApplicationPath() + "\\" + "Settings";
-            return sDefaultIniFile;
+            return ApplicationPath() + "\\Settings";
         }
         public static string SysLogFilesPath()
         {
-            string sDefaultSysLogFilePath = ApplicationPath() + "\\SysLogFiles";
-            return sDefaultSysLogFilePath;
+            return ApplicationPath() + "\\SysLogFiles";
         }
         public static string AlarmLogFilesPath()
         {
-            string sDefaultAlarmLogFilePath = ApplicationPath() + "\\AlarmLogFiles";
-            return sDefaultAlarmLogFilePath;
+            return ApplicationPath() + "\\AlarmLogFiles";
         }
         public static string SpoolFilesPath()
         {
-            string sDefaultSpoolFilePath = ApplicationPath() + "\\Spool";
-            return sDefaultSpoolFilePath;
+            return ApplicationPath() + "\\Spool";
         }
         public static string IniFileFullname()
         {
@@ -90,9 +86,9 @@ namespace nsNim2SQL
         {
             // The Win32 call writes into the string's buffer in place. The value ends at the first
             // NUL, and anything longer than 1023 chars is truncated.
-            string sb = new String(' ', 1024);
-            GetPrivateProfileString(category, key, defaultValue, sb, 1024, iniFile);
-            return sb.ToString().Split('\0')[0];
+            string sBuffer = new String(' ', 1024);
+            GetPrivateProfileString(category, key, defaultValue, sBuffer, 1024, iniFile);
+            return sBuffer.Split('\0')[0];
         }
         public static int GetIniFileInt(string iniFile, string category, string key, int defaultValue)
         {
@@ -114,17 +110,17 @@ namespace nsNim2SQL
         /// </summary>
         public static List<string> GetCategories(string iniFile)
         {
-            string sb = new String(' ', 65536);
-            GetPrivateProfileString(null, null, null, sb, 65536, iniFile);
-            List<string> l = new List<string>(sb.ToString().Split('\0'));
+            string sBuffer = new String(' ', 65536);
+            GetPrivateProfileString(null, null, null, sBuffer, 65536, iniFile);
+            List<string> l = new List<string>(sBuffer.Split('\0'));
             l.RemoveRange(l.Count - 2, 2);
             return l;
         }
         public static List<string> GetKeys(string iniFile, string category)
         {
-            string sb = new String(' ', 32768);
-            GetPrivateProfileString(category, null, null, sb, 32768, iniFile);
-            List<string> l = new List<string>(sb.ToString().Split('\0'));
+            string sBuffer = new String(' ', 32768);
+            GetPrivateProfileString(category, null, null, sBuffer, 32768, iniFile);
+            List<string> l = new List<string>(sBuffer.Split('\0'));
             l.RemoveRange(l.Count - 2, 2);
             return l;
         }
