@@ -108,7 +108,7 @@ namespace Nim2SQL.Tests
             Do(() =>
             {
                 var bounds = list.Items[row].SubItems[column].Bounds;
-                typeof(Nim2SQLSetup_Main).GetMethod("listView_MouseDown", BindingFlags.Instance | BindingFlags.NonPublic)
+                typeof(Nim2SQLSetup_Main).GetMethod("listView_MouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
                     .Invoke(Form, new object[] { list, new MouseEventArgs(MouseButtons.Left, 1, bounds.X + 3, bounds.Y + 3, 0) });
             });
             Run("listView_DoubleClick", list, answers);

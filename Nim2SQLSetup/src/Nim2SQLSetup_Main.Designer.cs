@@ -181,7 +181,7 @@ namespace Nim2SQLSetup
             this.tabControl_Main.Size = new System.Drawing.Size(1117, 687);
             this.tabControl_Main.TabIndex = 0;
             this.tabControl_Main.Tag = "";
-            this.tabControl_Main.Selected += new System.Windows.Forms.TabControlEventHandler(this.tabControl_Main_SelectedIndexChanged);
+            this.tabControl_Main.Selected += new System.Windows.Forms.TabControlEventHandler(this.tabControl_Main_Selected);
             // 
             // tabPage_AlarmLog
             // 
@@ -687,7 +687,7 @@ namespace Nim2SQLSetup
             this.listView_TestAlarm.Tag = "TestAlarm";
             this.listView_TestAlarm.UseCompatibleStateImageBehavior = false;
             this.listView_TestAlarm.View = System.Windows.Forms.View.Details;
-            this.listView_TestAlarm.MouseClick += new System.Windows.Forms.MouseEventHandler(this.listView_MouseDown);
+            this.listView_TestAlarm.MouseClick += new System.Windows.Forms.MouseEventHandler(this.listView_MouseClick);
             this.listView_TestAlarm.SelectedIndexChanged += new System.EventHandler(this.listView_TestAlarm_SelectedIndexChanged);
             this.listView_TestAlarm.DoubleClick += new System.EventHandler(this.listView_DoubleClick);
             // 
@@ -907,7 +907,7 @@ namespace Nim2SQLSetup
             this.listView_TagFilter.Tag = "TagFilter";
             this.listView_TagFilter.UseCompatibleStateImageBehavior = false;
             this.listView_TagFilter.View = System.Windows.Forms.View.Details;
-            this.listView_TagFilter.MouseClick += new System.Windows.Forms.MouseEventHandler(this.listView_MouseDown);
+            this.listView_TagFilter.MouseClick += new System.Windows.Forms.MouseEventHandler(this.listView_MouseClick);
             this.listView_TagFilter.DoubleClick += new System.EventHandler(this.listView_DoubleClick);
             // 
             // columnHeader_TagFilter_Description
@@ -1050,7 +1050,7 @@ namespace Nim2SQLSetup
             this.listView_IPFilter.Tag = "IPFilter";
             this.listView_IPFilter.UseCompatibleStateImageBehavior = false;
             this.listView_IPFilter.View = System.Windows.Forms.View.Details;
-            this.listView_IPFilter.MouseClick += new System.Windows.Forms.MouseEventHandler(this.listView_MouseDown);
+            this.listView_IPFilter.MouseClick += new System.Windows.Forms.MouseEventHandler(this.listView_MouseClick);
             this.listView_IPFilter.DoubleClick += new System.EventHandler(this.listView_DoubleClick);
             // 
             // columnHeader_IPFilter_Description
@@ -1183,7 +1183,7 @@ namespace Nim2SQLSetup
             this.listView_Conversion.Tag = "Conversion";
             this.listView_Conversion.UseCompatibleStateImageBehavior = false;
             this.listView_Conversion.View = System.Windows.Forms.View.Details;
-            this.listView_Conversion.MouseClick += new System.Windows.Forms.MouseEventHandler(this.listView_MouseDown);
+            this.listView_Conversion.MouseClick += new System.Windows.Forms.MouseEventHandler(this.listView_MouseClick);
             this.listView_Conversion.DoubleClick += new System.EventHandler(this.listView_DoubleClick);
             // 
             // columnHeader_Conversion_Description

@@ -33,7 +33,7 @@ namespace Nim2SQLSetup
             Reload_ListView(listView_Conversion, PrivateProfile.IniFileFullname(PrivateProfile.IniFileIndex.Filter));
 
             String ActiveTab = PrivateProfile.GetIniFileString(DefaultIniFile, "General", "LastTab", "");
-            // The key is a tab page Name, as written by tabControl_Main_SelectedIndexChanged.
+            // The key is a tab page Name, as written by tabControl_Main_Selected.
             tabControl_Main.SelectedTab = tabControl_Main.TabPages[ActiveTab];
 
             // Any nonzero value means checked. Changing Checked here fires
@@ -144,9 +144,9 @@ namespace Nim2SQLSetup
         }
 
         /// <summary>
-        /// Wired to MouseClick. It only records the position for listView_DoubleClick.
+        /// It only records the position for listView_DoubleClick.
         /// </summary>
-        private void listView_MouseDown(object sender, MouseEventArgs e)
+        private void listView_MouseClick(object sender, MouseEventArgs e)
         {
             LastMouseX = e.X;
             LastMouseY = e.Y;
@@ -265,11 +265,11 @@ namespace Nim2SQLSetup
         /// </summary>
         private void Reload_ListView(ListView listview, string IniFile)
         {
-            ArrayList AlarmList = new ArrayList(PrivateProfile.GetKeys(IniFile, listview.Tag.ToString()));
+            ArrayList KeyList = new ArrayList(PrivateProfile.GetKeys(IniFile, listview.Tag.ToString()));
 
             listview.Items.Clear();
 
-            foreach (string key in AlarmList)
+            foreach (string key in KeyList)
             {
                 string sKeyValue = PrivateProfile.GetIniFileString(IniFile, listview.Tag.ToString(), key, "");
 
@@ -285,7 +285,7 @@ namespace Nim2SQLSetup
 
                         // Fields beyond the column count are ignored.
                         for (int i = 1; i < listview.Columns.Count && i < sFields.GetLength(0); i++ ) {
-                            lvItem.SubItems.Add(sFields.GetValue(i).ToString());
+                            lvItem.SubItems.Add(sFields[i]);
                         }
                     }
                 }
@@ -308,10 +308,9 @@ namespace Nim2SQLSetup
         }
 
         /// <summary>
-        /// Wired to Selected. The stored Name is read back by the constructor to reopen the same
-        /// tab.
+        /// The stored Name is read back by the constructor to reopen the same tab.
         /// </summary>
-        private void tabControl_Main_SelectedIndexChanged(object sender, TabControlEventArgs e)
+        private void tabControl_Main_Selected(object sender, TabControlEventArgs e)
         {
             if (e.TabPage == null) {
                 return;
@@ -571,10 +570,10 @@ namespace Nim2SQLSetup
         /// </summary>
         private void TestAlarm_Send(int Status)
         {
-            string Tesetalarmmeddelande = "TESTALARM\t" + Status.ToString();
+            string TestAlarmMessage = "TESTALARM\t" + Status.ToString();
             // Lägg på DBTest kolumnen
-            Tesetalarmmeddelande += "\t";
-            Tesetalarmmeddelande += (checkBox_TestAlarm_BlockTestAlarms_DB.Checked == false) ? "0" : "1";
+            TestAlarmMessage += "\t";
+            TestAlarmMessage += (checkBox_TestAlarm_BlockTestAlarms_DB.Checked == false) ? "0" : "1";
 
             if (listView_TestAlarm.SelectedItems.Count > 0)
             {
@@ -582,13 +581,13 @@ namespace Nim2SQLSetup
                 // DB flag.
                 foreach (ListViewItem.ListViewSubItem lvSubItem in listView_TestAlarm.SelectedItems[0].SubItems)
                 {
-                    Tesetalarmmeddelande += "\t";
-                    Tesetalarmmeddelande += lvSubItem.Text;
+                    TestAlarmMessage += "\t";
+                    TestAlarmMessage += lvSubItem.Text;
                 }
                 
-                Tesetalarmmeddelande += "\r\n";
+                TestAlarmMessage += "\r\n";
 
-                Nim2SQLConnection.SendString(Tesetalarmmeddelande);
+                Nim2SQLConnection.SendString(TestAlarmMessage);
             }
             else
             {

@@ -181,10 +181,10 @@ namespace Nim2SQLSetup
 		/// </summary>
 		public static string Item(string sString, int iItem, char chDelimiter)
 		{
-			string[] delimiters = sString.Split(chDelimiter);
-			if (delimiters.GetLength(0) > iItem)
+			string[] items = sString.Split(chDelimiter);
+			if (items.GetLength(0) > iItem)
 			{
-				return delimiters[iItem];
+				return items[iItem];
 			}
 			return "";
 		}

@@ -26,7 +26,6 @@ namespace Nim2SQLSetup
 			KeepAliveInterval = iKeepAliveInterval;
 			ReconnectInterval = iReconnectInterval;
 			MainForm = Nim2SQLSetup_main;
-			;
 			try
 			{
 				// The address is "host:port"; only the last IPv4 address found is kept. A parse or
@@ -47,9 +46,7 @@ namespace Nim2SQLSetup
 				{
 					ThreadIsRunning = true;
 					ClientThread = new TcpSocketClientThread(this);
-					Thread thread;
-					thread = new Thread(ClientThread.RunThread);
-					thread.Start();
+					(new Thread(ClientThread.RunThread)).Start();
 				}
 			}
 			catch
@@ -235,8 +232,7 @@ namespace Nim2SQLSetup
 									inString = inString.Replace("\r", "");
 									inString = inString.Replace("\n", "");
 
-									string[] parameter;
-									parameter = inString.Split('\t');
+									string[] parameter = inString.Split('\t');
 
 									Trace.WriteLine(parameter[0]);
 
